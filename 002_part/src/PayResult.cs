@@ -1,0 +1,5 @@
+public enum PayResult {
+	OK,
+	FAIL,
+	CANCEL
+}

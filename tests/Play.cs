@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+// Runs the game as example/ joins it: a fresh engine, data folder and server stand-in for each test.
+public static class Play
+{
+	static GameServer.Server server;
+
+	public static string dataPath { get; private set; }
+
+	public static GameServer.Server startServer()
+	{
+		if (server == null)
+		{
+			server = new GameServer.Server(GameServer.Server.defaultRoot).start();
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.port);
+		}
+		return server;
+	}
+
+	public static void fresh()
+	{
+		Host.reset();
+		dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		string streaming = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+		Host.setPaths(dataPath, streaming);
+		Scenes.register(streaming);
+		Android.BoxActivity.answer = "error";
+		Game.paySwitch = Game.equipSelectDefault = Game.babySelectDefault = Game.horseSelectDefault = false;
+		Game.checkPointSelectDefault = Game.bossTipSelectDefault = false;
+		Game.heroIndex = 0;
+	}
+
+	// From FirstScene to MainScene, as at start.
+	public static void toMainMenu()
+	{
+		startServer();
+		fresh();
+		Host.loadScene("FirstScene");
+		until(() => Application.loadedLevelName == "MainScene", 10);
+	}
+
+	// Loads a scene as the menus would reach it, after the start has run.
+	public static void scene(string name)
+	{
+		toMainMenu();
+		Host.loadScene(name);
+		Host.run(0.2f);
+	}
+
+	public static void key(KeyCode key, float after = 0.1f)
+	{
+		Host.press(key);
+		Host.run(after);
+	}
+
+	public static void until(Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += Host.frameTime)
+		{
+			Host.frame();
+			System.Threading.Thread.Sleep(1);
+		}
+		if (!done()) throw new Exception("timed out; screen:\n" + Host.screen());
+	}
+
+	public static string screen() { return Host.screen(); }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void StartFetchesTheSwitchesLoadsHeroesAndReachesTheMainMenu()
+	{
+		Play.startServer();
+		Play.fresh();
+		Host.loadScene("FirstScene");
+		Host.frame();
+		Assert.Equal("InitScene", Application.loadedLevelName);
+		Assert.Contains("loading", Play.screen());
+		Play.until(() => Application.loadedLevelName == "MainScene", 10);
+		Assert.True(Game.equipSelectDefault);
+		Assert.True(Game.paySwitch);
+		Assert.False(Game.babySelectDefault);
+		Assert.Equal(8, Game.heroesConfig.Count);
+		Host.run(0.2f);
+		Assert.Contains(">Start<", Play.screen());
+		Assert.Empty(Host.errors);
+	}
+}
