@@ -311,7 +311,7 @@ public static class Scenes
 		rankFocus.SetActive(false);
 
 		GameObject help = image("help", root.transform, "help").gameObject;
-		Navigator helpNav = navigator(help, new string[0], 1, false);
+		Navigator helpNav = navigator(help, new[] { "Close" }, 1, false);
 		helpNav.parentNavigator = menu;
 		helpNav.isActiveHide = true;
 		help.SetActive(false);

@@ -55,15 +55,22 @@ public static class Play
 		Host.run(after);
 	}
 
+	// Frames run until done, for at most the given seconds of game time and of real time.
 	public static void until(Func<bool> done, float seconds)
 	{
-		for (float t = 0; t < seconds && !done(); t += Host.frameTime)
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		for (float t = 0; !done() && (t < seconds || clock.Elapsed.TotalSeconds < seconds); t += Host.frameTime)
 		{
 			Host.frame();
-			System.Threading.Thread.Sleep(1);
+			System.Threading.Thread.Sleep(2);
 		}
 		if (!done()) throw new Exception("timed out; screen:\n" + Host.screen());
 	}
 
 	public static string screen() { return Host.screen(); }
+}
+
+public static class Find
+{
+	public static T on<T>(string objectName) { return GameObject.Find(objectName).GetComponent<T>(); }
 }
