@@ -55,14 +55,14 @@ public static class Play
 		Host.run(after);
 	}
 
-	// Frames run until done, for at most the given seconds of game time and of real time.
+	// Frames run until done, for at most the given seconds of game time; each leaves the network a
+	// moment.
 	public static void until(Func<bool> done, float seconds)
 	{
-		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-		for (float t = 0; !done() && (t < seconds || clock.Elapsed.TotalSeconds < seconds); t += Host.frameTime)
+		for (float t = 0; !done() && t < seconds; t += Host.frameTime)
 		{
 			Host.frame();
-			System.Threading.Thread.Sleep(2);
+			System.Threading.Thread.Sleep(3);
 		}
 		if (!done()) throw new Exception("timed out; screen:\n" + Host.screen());
 	}
