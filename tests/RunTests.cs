@@ -89,3 +89,113 @@ public class RunTests
 		Assert.Equal((1 + 3 + 3 + 3).ToString(), gc.battleScore.text);
 	}
 }
+
+public class SkillTests
+{
+	static int[] power(GameController gc)
+	{
+		return (int[])typeof(GameController).GetField("playerPower", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gc);
+	}
+
+	static GameController start(int hero, int status, int partnerStatus)
+	{
+		Play.toMainMenu();
+		Game.heroIndex = hero;
+		Game.setHeroPayment(hero, status);
+		Game.setHeroPayment(new[] { 5, 3, 7, 1, 6, 0, 4, 2 }[hero], partnerStatus);
+		Host.loadScene("GameScene");
+		Host.run(0.2f);
+		Play.key(KeyCode.Return);
+		return GameController.gameManager;
+	}
+
+	static HeroController hero() { return GameObject.Find("hero").GetComponentInChildren<HeroController>(); }
+
+	static void pay()
+	{
+		Android.BoxActivity.answer = "ok";
+		Play.key(KeyCode.Return, 0.3f);
+	}
+
+	[Fact]
+	public void FullBarsAreSpentAndRefillShortOnesAreOffered()
+	{
+		GameController gc = start(0, 2, 2);
+		Play.key(KeyCode.Alpha1);
+		Assert.Equal(0, power(gc)[0]);
+		Assert.False(gc.skillTimes[0].enabled);
+		Assert.True(hero().getSkilling());
+		Host.run(2f);
+		Assert.False(hero().getSkilling());
+		Assert.True(power(gc)[0] >= 2 && power(gc)[0] <= 6);
+		Assert.Equal(power(gc)[0] / 100f, gc.powerFill[0].fillAmount, 2);
+
+		Play.key(KeyCode.LeftArrow);
+		Assert.Contains("确认购买技能充能吗?", Play.screen());
+		Assert.Equal(0f, Time.timeScale);
+		pay();
+		Assert.Equal(200, power(gc)[0]);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(hero().getSkilling());
+	}
+
+	[Fact]
+	public void SkillTwoOffersTheHeroUpgradeAndSkillThreeThePartnerBundleUnderTheCap()
+	{
+		GameController gc = start(0, 1, 0);
+		Play.key(KeyCode.Alpha2);
+		Assert.Contains("确认购买草莓战宝吗?", Play.screen());
+		pay();
+		Assert.Equal(2, Game.GetHeroPaymentById(0));
+		Assert.Contains("上官子怡 mecha(Clone)", Play.screen());
+		Assert.True(hero().getSkilling());
+		Host.run(2f);
+
+		Play.key(KeyCode.Alpha3);
+		Assert.Contains("确认购买橙留香吗?", Play.screen());
+		Assert.Contains("资费：30元", Play.screen());
+		Assert.Equal(Product.BUY_SKILL_HERO_30, PayCenter.productID);
+		pay();
+		Assert.Equal(1, Game.GetHeroPaymentById(5));
+		Assert.Contains("确认购买香橙战宝吗?", Play.screen());
+		pay();
+		Assert.Equal(2, Game.GetHeroPaymentById(5));
+		Assert.True(hero().getSkilling());
+		Assert.Equal(0, power(gc)[2]);
+	}
+
+	[Fact]
+	public void EverySkillSetRunsItsThreeSkillsAndFiringResumes()
+	{
+		for (int i = 0; i < 8; i++)
+		{
+			GameController gc = start(i, Game.LevelMax + 1, Game.LevelMax + 1);
+			string name = hero().name.Replace("(Clone)", "");
+			foreach (KeyCode key in new[] { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3 })
+			{
+				Play.key(key, 0.4f);
+				Assert.True(power(gc)[key - KeyCode.Alpha1] <= 2);
+				Play.until(() => !hero().getSkilling(), 8);
+			}
+			Assert.True(hero().IsInvoking("playerShoot"));
+			Assert.Equal(1f, Time.timeScale);
+			if (i < 7) Assert.Contains(name + " skill 3", Play.screen());
+			Assert.Empty(Host.errors);
+		}
+	}
+
+	[Fact]
+	public void SkillObjectsBlastBlocks()
+	{
+		GameController gc = start(1, Game.LevelMax + 1, Game.LevelMax + 1);
+		Host.run(2.5f);
+		Play.key(KeyCode.Alpha2, 0.5f);
+		Transform knife = GameObject.Find("bullets").transform.Cast<Transform>().First(t => t.name.Contains("skill 2"));
+		Transform block = GameObject.Find("blocks").transform.Cast<Transform>().First(b => b.Find("pillar") != null);
+		string blasted = gc.Blasted.text;
+		block.position = knife.position;
+		Host.run(0.1f);
+		Assert.True(block.Find("pillar") == null);
+		Assert.True(int.Parse(gc.Blasted.text) > int.Parse(blasted));
+	}
+}
