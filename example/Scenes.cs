@@ -413,12 +413,12 @@ public static class Scenes
 		GameObject root = obj("GameScene");
 		Transform r = root.transform;
 		GameObject blast = blastPrefab();
-		Image bg = image("background", r, "level 1");
+		Image bg = image("background", r, "level 0");
 		GameObject blocks = obj("blocks", r);
 		GameObject ground = obj("ground", r, 0, -330);
 		box(ground, 4000, 40, false);
 		AllGroudController groundCtrl = ground.AddComponent<AllGroudController>();
-		Image[] groundArt = { image("ground a", ground.transform, "ground 1"), image("ground b", ground.transform, "ground 1", 436) };
+		Image[] groundArt = { image("ground a", ground.transform, "ground 0"), image("ground b", ground.transform, "ground 0", 436) };
 		GameObject heroTrans = obj("hero", r, -400, 0);
 		GameObject bullets = obj("bullets", r);
 		GameObject cloud = image("cloud", r, "cloud").gameObject;

@@ -60,7 +60,7 @@ public class MenuTests
 		List<RankElement> rank = Game.getRank();
 		Assert.Equal(new[] { 40, 30, 22, 12, 9, 7, 5 }, rank.ConvertAll(r => r.score));
 		Host.loadScene("FirstScene");
-		Play.until(() => Application.loadedLevelName == "MainScene", 10);
+		Play.until(() => Application.loadedLevelName == "MainScene", 10, true);
 		Host.run(0.2f);
 		Assert.Equal("40", Find.on<Text>("top score").text);
 		Assert.Equal("30", Find.on<Text>("score 1").text);

@@ -38,7 +38,7 @@ public static class Play
 		startServer();
 		fresh();
 		Host.loadScene("FirstScene");
-		until(() => Application.loadedLevelName == "MainScene", 10);
+		until(() => Application.loadedLevelName == "MainScene", 10, true);
 	}
 
 	// Loads a scene as the menus would reach it, after the start has run.
@@ -55,11 +55,12 @@ public static class Play
 		Host.run(after);
 	}
 
-	// Frames run until done, for at most the given seconds of game time; each leaves the network a
-	// moment.
-	public static void until(Func<bool> done, float seconds)
+	// Frames run until done, for at most the given seconds of game time (or of real time, where the
+	// network is waited on); each leaves the network a moment.
+	public static void until(Func<bool> done, float seconds, bool realTime = false)
 	{
-		for (float t = 0; !done() && t < seconds; t += Host.frameTime)
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		for (float t = 0; !done() && (realTime ? clock.Elapsed.TotalSeconds : t) < seconds; t += Host.frameTime)
 		{
 			Host.frame();
 			System.Threading.Thread.Sleep(3);

@@ -12,7 +12,7 @@ public class StartTests
 		Host.frame();
 		Assert.Equal("InitScene", Application.loadedLevelName);
 		Assert.Contains("loading", Play.screen());
-		Play.until(() => Application.loadedLevelName == "MainScene", 10);
+		Play.until(() => Application.loadedLevelName == "MainScene", 10, true);
 		Assert.True(Game.equipSelectDefault);
 		Assert.True(Game.paySwitch);
 		Assert.False(Game.babySelectDefault);

@@ -1,0 +1,180 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// In-run panels, bosses and the end of a run.
+public class RunEventTests
+{
+	static GameController start(int hero, int status)
+	{
+		Play.toMainMenu();
+		Game.heroIndex = hero;
+		Game.setHeroPayment(hero, status);
+		Host.loadScene("GameScene");
+		Host.run(0.2f);
+		Play.key(KeyCode.Return);
+		return GameController.gameManager;
+	}
+
+	static FieldInfo field(string name) { return typeof(GameController).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic); }
+
+	static HeroController hero() { return GameObject.Find("hero").GetComponentInChildren<HeroController>(); }
+
+	static void answer(string answer, KeyCode key = KeyCode.Return)
+	{
+		Android.BoxActivity.answer = answer;
+		Play.key(key, 0.3f);
+	}
+
+	[Fact]
+	public void MechaPanelSwitchesHeroesBuyingThemFirst()
+	{
+		GameController gc = start(0, 1);
+		Play.key(KeyCode.Alpha5);
+		Assert.Contains("确认购买草莓战宝吗?", Play.screen());
+		answer("error", KeyCode.Escape);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(gc.mechaPanel.activeSelf);
+
+		Game.setHeroPayment(0, 2);
+		Play.key(KeyCode.DownArrow);
+		Assert.True(gc.mechaPanel.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		Play.key(KeyCode.Escape);
+		Assert.False(gc.mechaPanel.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+
+		Play.key(KeyCode.Alpha5);
+		Play.key(KeyCode.RightArrow);
+		Play.key(KeyCode.Return);
+		Assert.Contains("确认购买菠萝吹雪吗?", Play.screen());
+		answer("ok");
+		Assert.Contains("确认购买菠萝战宝吗?", Play.screen());
+		answer("ok");
+		Assert.Equal(2, Game.GetHeroPaymentById(1));
+		Assert.Equal(1, Game.heroIndex);
+		Assert.Contains("菠萝吹雪 mecha(Clone)", Play.screen());
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void GiftPanelSellsThePowerGiftWithoutADialog()
+	{
+		GameController gc = start(0, 2);
+		Play.key(KeyCode.Alpha9);
+		Assert.True(gc.giftPanel.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		Play.key(KeyCode.RightArrow);
+		Play.key(KeyCode.Return);
+		Assert.False(gc.giftPanel.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+
+		Play.key(KeyCode.Alpha9);
+		Assert.Contains(">Take gift<", Play.screen());
+		answer("ok");
+		Assert.False(DialogGlobal.isDialogActive());
+		Assert.Equal(5, Game.GetHeroPaymentById(0));
+		Assert.Equal(3, (int)field("powerIncr").GetValue(gc));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void BossWarnsPausesEntersAndIsBeatenToTheNextCheckpoint()
+	{
+		GameController gc = start(0, Game.LevelMax + 1);
+		gc.crossPer = 2;
+		Play.until(() => gc.hasBoss, 5);
+		Assert.True(gc.warning.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Contains("[boss level]", Play.screen());
+		Play.until(() => Time.timeScale == 1f, 4000);
+		Transform boss = GameObject.Find("blocks").transform.Cast<Transform>().First(t => t.name.StartsWith("boss"));
+		Play.until(() => !gc.warning.activeSelf, 5);
+		Assert.Equal(330f, boss.localPosition.x, 0);
+
+		string blasted = gc.Blasted.text, score = gc.battleScore.text;
+		Play.until(() => GameObject.Find("bullets").transform.Cast<Transform>().Any(t => t.name.StartsWith("bullet")), 3);
+		foreach (Transform bullet in GameObject.Find("bullets").transform.Cast<Transform>().Where(t => t.name.StartsWith("bullet")))
+			bullet.position = boss.position;
+		Host.run(0.6f);
+		Assert.True(boss.Find("blood").GetComponent<UnityEngine.UI.Image>().fillAmount < 1f);
+		Game.setHeroPayment(5, Game.LevelMax + 1);
+		Play.key(KeyCode.Alpha3, 0.5f);
+		Play.until(() => GameObject.Find("bullets").transform.Cast<Transform>().Any(t => t.name.Contains("skill 3")), 3);
+		GameObject.Find("bullets").transform.Cast<Transform>().First(t => t.name.Contains("skill 3")).position = boss.position;
+		Host.run(0.1f);
+		Assert.False(gc.hasBoss);
+		Assert.Equal(int.Parse(blasted) + 1, int.Parse(gc.Blasted.text));
+		Assert.True(int.Parse(gc.battleScore.text) >= int.Parse(score) + 103);
+		Play.until(() => Game.goLevel == 2, 8);
+		Assert.Equal(20, gc.crossPer);
+		Assert.Contains("background [level 1]", Play.screen());
+		Assert.True(boss == null);
+	}
+
+	[Fact]
+	public void BossLeftStandingShootsThreeTimesThenLeaves()
+	{
+		GameController gc = start(0, Game.LevelMax + 1);
+		gc.crossPer = GameController.WITHOUT_WARNING;
+		gc.createdCount = GameController.WITHOUT_WARNING - 1;
+		hero().CancelInvoke("playerShoot");
+		Play.until(() => gc.hasBoss, 5);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(gc.warning.activeSelf);
+		Transform boss = GameObject.Find("blocks").transform.Cast<Transform>().First(t => t.name.StartsWith("boss"));
+		Play.until(() => boss.GetComponent<Animator>().GetBool("attacking"), 40);
+		Play.until(() => GameObject.Find("blocks").transform.Cast<Transform>().Any(t => t.name.StartsWith("shot")), 5);
+		int hp = 5000;
+		field("playerHp").SetValue(gc, hp);
+		GameObject.Find("blocks").transform.Cast<Transform>().First(t => t.name.StartsWith("shot")).position = hero().transform.position;
+		Host.run(0.1f);
+		Assert.True((int)field("playerHp").GetValue(gc) < hp);
+		Play.until(() => boss == null, 10);
+		Assert.False(gc.hasBoss);
+		Assert.Contains("background [level 0]", Play.screen());
+	}
+
+	[Fact]
+	public void RevivedWhenPaidElseTheScoreIsSavedAndThePickerFollows()
+	{
+		GameController gc = start(0, 2);
+		field("playerHp").SetValue(gc, 10);
+		gc.updateGUI(new System.Collections.Hashtable { { "playerHp", -10 } });
+		Host.run(0.1f);
+		Assert.Contains("确认要复活吗?", Play.screen());
+		Assert.Contains(">OK<", Play.screen());
+		Assert.Equal(0f, Time.timeScale);
+		answer("ok");
+		Assert.Equal((int)field("playerMaxHp").GetValue(gc), (int)field("playerHp").GetValue(gc));
+		Assert.True(hero().immuneObj.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+
+		field("battleScoreInt").SetValue(gc, 17);
+		field("playerHp").SetValue(gc, 10);
+		gc.updateGUI(new System.Collections.Hashtable { { "playerHp", -10 } });
+		Host.run(0.1f);
+		answer("error");
+		Assert.Equal(17, Game.getRank()[0].score);
+		Play.until(() => Application.loadedLevelName == "RoleScene", 5);
+	}
+
+	[Fact]
+	public void BackAsksBeforeLeavingAndSavesTheScore()
+	{
+		GameController gc = start(0, 2);
+		Play.key(KeyCode.Escape);
+		Assert.Contains("确认退出吗?", Play.screen());
+		Assert.Equal(0f, Time.timeScale);
+		Play.key(KeyCode.Return);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(DialogGlobal.isDialogActive());
+		field("battleScoreInt").SetValue(gc, 23);
+		Play.key(KeyCode.Escape);
+		Play.key(KeyCode.LeftArrow);
+		Play.key(KeyCode.Return);
+		Assert.Equal(23, Game.getRank()[0].score);
+		Play.until(() => Application.loadedLevelName == "RoleScene", 5);
+	}
+}
