@@ -68,6 +68,17 @@ public static class Play
 		if (!done()) throw new Exception("timed out; screen:\n" + Host.screen());
 	}
 
+	// Frames for the given real seconds, for requests that are meant to fail.
+	public static void settle(double seconds)
+	{
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		while (clock.Elapsed.TotalSeconds < seconds)
+		{
+			Host.frame();
+			System.Threading.Thread.Sleep(3);
+		}
+	}
+
 	public static string screen() { return Host.screen(); }
 }
 
