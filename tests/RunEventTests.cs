@@ -177,4 +177,42 @@ public class RunEventTests
 		Assert.Equal(23, Game.getRank()[0].score);
 		Play.until(() => Application.loadedLevelName == "RoleScene", 5);
 	}
+
+	[Fact]
+	public void BossTipOffersTheMechaUpgradeAfterTenSeconds()
+	{
+		GameController gc = start(0, 2);
+		Assert.True(Game.bossTipSelectDefault);
+		gc.crossPer = GameController.WITHOUT_WARNING;
+		gc.createdCount = GameController.WITHOUT_WARNING - 1;
+		hero().CancelInvoke("playerShoot");
+		Play.until(() => DialogGlobal.isDialogActive(), 20);
+		Assert.Contains("加强战宝，击杀BOSS更容易!", Play.screen());
+		answer("ok");
+		Assert.Equal(3, Game.GetHeroPaymentById(0));
+		Assert.Equal("2", gc.lvText.text);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void BoughtCompanionsAndTheHorseShowAndTheHorseFollowsTheCrossings()
+	{
+		Play.toMainMenu();
+		Game.Babies = "1,0,1,0,0,0";
+		Game.Horse = 1;
+		Host.loadScene("GameScene");
+		Host.run(0.2f);
+		string screen = Play.screen();
+		Assert.Contains("companion 0", screen);
+		Assert.Contains("companion 2", screen);
+		Assert.DoesNotContain("companion 1", screen);
+		Assert.Contains("horse [horse]", screen);
+		Transform horse = GameObject.Find("horse").transform;
+		float y = horse.position.y;
+		Play.key(KeyCode.Return);
+		Assert.Equal(0, Game.Horse);
+		Assert.Equal(3, (int)field("powerIncr").GetValue(GameController.gameManager));
+		Host.run(1.5f);
+		Assert.NotEqual(y, horse.position.y);
+	}
 }

@@ -21,4 +21,20 @@ public class StartTests
 		Assert.Contains(">Start<", Play.screen());
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void StartStillReachesTheMainMenuWithTheServerAway()
+	{
+		string proxy = System.Environment.GetEnvironmentVariable("http_proxy");
+		try
+		{
+			System.Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+			Play.fresh();
+			Host.loadScene("FirstScene");
+			Play.until(() => Application.loadedLevelName == "MainScene", 10, true);
+			Assert.False(Game.paySwitch);
+			Assert.False(Game.equipSelectDefault);
+		}
+		finally { System.Environment.SetEnvironmentVariable("http_proxy", proxy); }
+	}
 }
