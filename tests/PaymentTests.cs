@@ -8,12 +8,6 @@ using Xunit;
 // Purchases through PayCenter, the pay dialog and the box's Java side stand-in.
 public class PaymentTests
 {
-	static void pay(string answer)
-	{
-		Android.BoxActivity.answer = answer;
-		Play.key(KeyCode.Return, 0.3f);
-	}
-
 	[Fact]
 	public void UnpaidByDefaultFailsWithItsTipAndTheHeroStaysLocked()
 	{
@@ -56,7 +50,7 @@ public class PaymentTests
 		Host.run(0.2f);
 		Play.key(KeyCode.RightArrow);
 		Play.key(KeyCode.Return);
-		pay("ok");
+		Play.answer("ok");
 		Assert.Equal(1, Game.GetHeroPaymentById(1));
 		Assert.Contains("菠萝吹雪解锁成功！", Play.screen());
 		Assert.False(Find.on<RoleUtil>("roles").roles[1].lockIcon.gameObject.activeSelf);
@@ -70,12 +64,12 @@ public class PaymentTests
 		Host.run(0.2f);
 		Play.key(KeyCode.Return);
 		Assert.Contains("确认购买草莓战宝吗?", Play.screen());
-		pay("ok");
+		Play.answer("ok");
 		Assert.Equal(2, Game.GetHeroPaymentById(0));
 		Assert.Contains(">Upgrade<", Play.screen());
 		Play.key(KeyCode.Return);
 		Assert.Contains("战宝升级", Play.screen());
-		pay("ok");
+		Play.answer("ok");
 		Assert.Equal(3, Game.GetHeroPaymentById(0));
 		Assert.Equal("2", Find.on<UnityEngine.UI.Text>("level").text);
 
@@ -83,7 +77,7 @@ public class PaymentTests
 		Host.loadScene("EquipScene");
 		Host.run(0.2f);
 		Play.key(KeyCode.Return);
-		pay("ok");
+		Play.answer("ok");
 		Assert.Equal(Game.LevelMax + 1, Game.GetHeroPaymentById(0));
 		Play.until(() => Application.loadedLevelName == "BabyScene", 6);
 	}
@@ -99,7 +93,7 @@ public class PaymentTests
 		Assert.Equal(4, Find.on<Navigator>("companions").getSelectIndex());
 		Play.key(KeyCode.Return);
 		Assert.Contains("确认召唤葡萄宝宝吗", Play.screen());
-		pay("ok");
+		Play.answer("ok");
 		Assert.Equal("1,1,1,1,1,1", Game.Babies);
 		Assert.True(BabyUtil.isAllBought);
 		Play.until(() => Application.loadedLevelName == "PetScene", 6);
@@ -112,7 +106,7 @@ public class PaymentTests
 		Host.loadScene("PetScene");
 		Host.run(0.2f);
 		Play.key(KeyCode.Return);
-		pay("ok");
+		Play.answer("ok");
 		Assert.Equal(1, Game.Horse);
 		Play.until(() => Application.loadedLevelName == "GameScene", 6);
 	}
@@ -128,7 +122,7 @@ public class PaymentTests
 		PayResult got = PayResult.FAIL;
 		PayCenter.pay(Product.UPDATE_MECHA, (r, p) => got = r, "确认购买{0}吗", true);
 		Host.run(0.1f);
-		pay("ok");
+		Play.answer("ok");
 		Assert.Equal(PayResult.OK, got);
 		Assert.Contains("战宝升级 5 CNY tvbox", Android.DataEyeVirtualCurrency.received.Last());
 		string order = Android.BoxActivity.charges.Last().Split('|')[2];

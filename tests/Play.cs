@@ -49,6 +49,32 @@ public static class Play
 		Host.run(0.2f);
 	}
 
+	// A run with the hero at the given payment status, started with Return.
+	public static GameController run(int hero, int status)
+	{
+		toMainMenu();
+		Game.heroIndex = hero;
+		Game.setHeroPayment(hero, status);
+		Host.loadScene("GameScene");
+		Host.run(0.2f);
+		key(KeyCode.Return);
+		return GameController.gameManager;
+	}
+
+	public static HeroController hero() { return GameObject.Find("hero").GetComponentInChildren<HeroController>(); }
+
+	public static System.Reflection.FieldInfo field(string name)
+	{
+		return typeof(GameController).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+	}
+
+	// The box's answer to the next charge, then the key that confirms the pay dialog.
+	public static void answer(string answer, KeyCode confirm = KeyCode.Return)
+	{
+		Android.BoxActivity.answer = answer;
+		key(confirm, 0.3f);
+	}
+
 	public static void key(KeyCode key, float after = 0.1f)
 	{
 		Host.press(key);

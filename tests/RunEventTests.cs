@@ -6,34 +6,13 @@ using Xunit;
 // In-run panels, bosses and the end of a run.
 public class RunEventTests
 {
-	static GameController start(int hero, int status)
-	{
-		Play.toMainMenu();
-		Game.heroIndex = hero;
-		Game.setHeroPayment(hero, status);
-		Host.loadScene("GameScene");
-		Host.run(0.2f);
-		Play.key(KeyCode.Return);
-		return GameController.gameManager;
-	}
-
-	static FieldInfo field(string name) { return typeof(GameController).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic); }
-
-	static HeroController hero() { return GameObject.Find("hero").GetComponentInChildren<HeroController>(); }
-
-	static void answer(string answer, KeyCode key = KeyCode.Return)
-	{
-		Android.BoxActivity.answer = answer;
-		Play.key(key, 0.3f);
-	}
-
 	[Fact]
 	public void MechaPanelSwitchesHeroesBuyingThemFirst()
 	{
-		GameController gc = start(0, 1);
+		GameController gc = Play.run(0, 1);
 		Play.key(KeyCode.Alpha5);
 		Assert.Contains("确认购买草莓战宝吗?", Play.screen());
-		answer("error", KeyCode.Escape);
+		Play.answer("error", KeyCode.Escape);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(gc.mechaPanel.activeSelf);
 
@@ -49,9 +28,9 @@ public class RunEventTests
 		Play.key(KeyCode.RightArrow);
 		Play.key(KeyCode.Return);
 		Assert.Contains("确认购买菠萝吹雪吗?", Play.screen());
-		answer("ok");
+		Play.answer("ok");
 		Assert.Contains("确认购买菠萝战宝吗?", Play.screen());
-		answer("ok");
+		Play.answer("ok");
 		Assert.Equal(2, Game.GetHeroPaymentById(1));
 		Assert.Equal(1, Game.heroIndex);
 		Assert.Contains("菠萝吹雪 mecha(Clone)", Play.screen());
@@ -61,7 +40,7 @@ public class RunEventTests
 	[Fact]
 	public void GiftPanelSellsThePowerGiftWithoutADialog()
 	{
-		GameController gc = start(0, 2);
+		GameController gc = Play.run(0, 2);
 		Play.key(KeyCode.Alpha9);
 		Assert.True(gc.giftPanel.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
@@ -72,17 +51,17 @@ public class RunEventTests
 
 		Play.key(KeyCode.Alpha9);
 		Assert.Contains(">Take gift<", Play.screen());
-		answer("ok");
+		Play.answer("ok");
 		Assert.False(DialogGlobal.isDialogActive());
 		Assert.Equal(5, Game.GetHeroPaymentById(0));
-		Assert.Equal(3, (int)field("powerIncr").GetValue(gc));
+		Assert.Equal(3, (int)Play.field("powerIncr").GetValue(gc));
 		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
 	public void BossWarnsPausesEntersAndIsBeatenToTheNextCheckpoint()
 	{
-		GameController gc = start(0, Game.LevelMax + 1);
+		GameController gc = Play.run(0, Game.LevelMax + 1);
 		gc.crossPer = 2;
 		Play.until(() => gc.hasBoss, 5);
 		Assert.True(gc.warning.activeSelf);
@@ -116,10 +95,10 @@ public class RunEventTests
 	[Fact]
 	public void BossLeftStandingShootsThreeTimesThenLeaves()
 	{
-		GameController gc = start(0, Game.LevelMax + 1);
+		GameController gc = Play.run(0, Game.LevelMax + 1);
 		gc.crossPer = GameController.WITHOUT_WARNING;
 		gc.createdCount = GameController.WITHOUT_WARNING - 1;
-		hero().CancelInvoke("playerShoot");
+		Play.hero().CancelInvoke("playerShoot");
 		Play.until(() => gc.hasBoss, 5);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(gc.warning.activeSelf);
@@ -127,10 +106,10 @@ public class RunEventTests
 		Play.until(() => boss.GetComponent<Animator>().GetBool("attacking"), 40);
 		Play.until(() => GameObject.Find("blocks").transform.Cast<Transform>().Any(t => t.name.StartsWith("shot")), 5);
 		int hp = 5000;
-		field("playerHp").SetValue(gc, hp);
-		GameObject.Find("blocks").transform.Cast<Transform>().First(t => t.name.StartsWith("shot")).position = hero().transform.position;
+		Play.field("playerHp").SetValue(gc, hp);
+		GameObject.Find("blocks").transform.Cast<Transform>().First(t => t.name.StartsWith("shot")).position = Play.hero().transform.position;
 		Host.run(0.1f);
-		Assert.True((int)field("playerHp").GetValue(gc) < hp);
+		Assert.True((int)Play.field("playerHp").GetValue(gc) < hp);
 		Play.until(() => boss == null, 10);
 		Assert.False(gc.hasBoss);
 		Assert.Contains("background [level 0]", Play.screen());
@@ -139,23 +118,23 @@ public class RunEventTests
 	[Fact]
 	public void RevivedWhenPaidElseTheScoreIsSavedAndThePickerFollows()
 	{
-		GameController gc = start(0, 2);
-		field("playerHp").SetValue(gc, 10);
+		GameController gc = Play.run(0, 2);
+		Play.field("playerHp").SetValue(gc, 10);
 		gc.updateGUI(new System.Collections.Hashtable { { "playerHp", -10 } });
 		Host.run(0.1f);
 		Assert.Contains("确认要复活吗?", Play.screen());
 		Assert.Contains(">OK<", Play.screen());
 		Assert.Equal(0f, Time.timeScale);
-		answer("ok");
-		Assert.Equal((int)field("playerMaxHp").GetValue(gc), (int)field("playerHp").GetValue(gc));
-		Assert.True(hero().immuneObj.activeSelf);
+		Play.answer("ok");
+		Assert.Equal((int)Play.field("playerMaxHp").GetValue(gc), (int)Play.field("playerHp").GetValue(gc));
+		Assert.True(Play.hero().immuneObj.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 
-		field("battleScoreInt").SetValue(gc, 17);
-		field("playerHp").SetValue(gc, 10);
+		Play.field("battleScoreInt").SetValue(gc, 17);
+		Play.field("playerHp").SetValue(gc, 10);
 		gc.updateGUI(new System.Collections.Hashtable { { "playerHp", -10 } });
 		Host.run(0.1f);
-		answer("error");
+		Play.answer("error");
 		Assert.Equal(17, Game.getRank()[0].score);
 		Play.until(() => Application.loadedLevelName == "RoleScene", 5);
 	}
@@ -163,14 +142,14 @@ public class RunEventTests
 	[Fact]
 	public void BackAsksBeforeLeavingAndSavesTheScore()
 	{
-		GameController gc = start(0, 2);
+		GameController gc = Play.run(0, 2);
 		Play.key(KeyCode.Escape);
 		Assert.Contains("确认退出吗?", Play.screen());
 		Assert.Equal(0f, Time.timeScale);
 		Play.key(KeyCode.Return);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(DialogGlobal.isDialogActive());
-		field("battleScoreInt").SetValue(gc, 23);
+		Play.field("battleScoreInt").SetValue(gc, 23);
 		Play.key(KeyCode.Escape);
 		Play.key(KeyCode.LeftArrow);
 		Play.key(KeyCode.Return);
@@ -181,14 +160,14 @@ public class RunEventTests
 	[Fact]
 	public void BossTipOffersTheMechaUpgradeAfterTenSeconds()
 	{
-		GameController gc = start(0, 2);
+		GameController gc = Play.run(0, 2);
 		Assert.True(Game.bossTipSelectDefault);
 		gc.crossPer = GameController.WITHOUT_WARNING;
 		gc.createdCount = GameController.WITHOUT_WARNING - 1;
-		hero().CancelInvoke("playerShoot");
+		Play.hero().CancelInvoke("playerShoot");
 		Play.until(() => DialogGlobal.isDialogActive(), 20);
 		Assert.Contains("加强战宝，击杀BOSS更容易!", Play.screen());
-		answer("ok");
+		Play.answer("ok");
 		Assert.Equal(3, Game.GetHeroPaymentById(0));
 		Assert.Equal("2", gc.lvText.text);
 		Assert.Equal(1f, Time.timeScale);
@@ -211,7 +190,7 @@ public class RunEventTests
 		float y = horse.position.y;
 		Play.key(KeyCode.Return);
 		Assert.Equal(0, Game.Horse);
-		Assert.Equal(3, (int)field("powerIncr").GetValue(GameController.gameManager));
+		Assert.Equal(3, (int)Play.field("powerIncr").GetValue(GameController.gameManager));
 		Host.run(1.5f);
 		Assert.NotEqual(y, horse.position.y);
 	}

@@ -4,27 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The run in GameScene: blocks, jumping, firing, scoring, skills, mecha panel, gift, bosses, run end.
+// The run in GameScene: blocks, jumping, firing and scoring; the skills.
 public class RunTests
 {
-	static GameController start(int hero, int status)
-	{
-		Play.toMainMenu();
-		Game.heroIndex = hero;
-		Game.setHeroPayment(hero, status);
-		Host.loadScene("GameScene");
-		Host.run(0.2f);
-		Play.key(KeyCode.Return);
-		return GameController.gameManager;
-	}
-
-	static T field<T>(object o, string name)
-	{
-		return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-	}
-
-	static HeroController hero() { return GameObject.Find("hero").GetComponentInChildren<HeroController>(); }
-
 	static Transform[] blocks() { return GameObject.Find("blocks").transform.Cast<Transform>().ToArray(); }
 
 	// Moves an untouched block so that its pillar covers the given point.
@@ -40,13 +22,13 @@ public class RunTests
 	[Fact]
 	public void BlocksComeAndGoTheHeroFallsJumpsAndFires()
 	{
-		GameController gc = start(0, 2);
+		GameController gc = Play.run(0, 2);
 		Host.run(3f);
 		Transform first = blocks()[0];
 		float x = first.localPosition.x;
 		Host.run(0.5f);
 		Assert.True(first.localPosition.x < x - 60);
-		HeroController h = hero();
+		HeroController h = Play.hero();
 		Assert.Equal(-270f, h.transform.position.y, 0);
 		Assert.False(h.GetComponent<Animator>().GetBool("falldown"));
 		Play.key(KeyCode.Return);
@@ -60,32 +42,32 @@ public class RunTests
 	[Fact]
 	public void CrossingBlastingAndBodyHitsScore()
 	{
-		GameController gc = start(6, Game.LevelMax + 1);
+		GameController gc = Play.run(6, Game.LevelMax + 1);
 		Host.run(2.5f);
-		Transform foot = hero().transform.Find("foot");
+		Transform foot = Play.hero().transform.Find("foot");
 		Transform block = blockAt(foot.position + new Vector3(0, -110, 0));
 		Host.run(0.1f);
 		block.position = foot.position + new Vector3(0, -400, 0);
 		Host.run(0.1f);
 		Assert.Equal("1", gc.Crossed.text);
 
-		Transform target = blockAt(hero().transform.position + new Vector3(150, 100, 0));
+		Transform target = blockAt(Play.hero().transform.position + new Vector3(150, 100, 0));
 		target.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 		Assert.Equal(500f, Game.realDamage);
 		Play.until(() => target.Find("pillar") == null, 4);
 		Assert.Equal("1", gc.Blasted.text);
 
-		int hp = field<int>(gc, "playerHp");
-		blockAt(hero().transform.position);
+		int hp = (int)Play.field("playerHp").GetValue(gc);
+		blockAt(Play.hero().transform.position);
 		Host.run(0.1f);
-		Assert.Equal(hp - 10, field<int>(gc, "playerHp"));
+		Assert.Equal(hp - 10, (int)Play.field("playerHp").GetValue(gc));
 		Assert.Equal("2", gc.Blasted.text);
 		gc.hasBoss = true;
-		blockAt(hero().transform.position);
+		blockAt(Play.hero().transform.position);
 		Host.run(0.1f);
-		Assert.Equal(hp - 30, field<int>(gc, "playerHp"));
+		Assert.Equal(hp - 30, (int)Play.field("playerHp").GetValue(gc));
 		Host.run(0.6f);
-		Assert.Equal((hp - 30) / (float)field<int>(gc, "playerMaxHp"), gc.PlayerHpImg.fillAmount, 2);
+		Assert.Equal((hp - 30) / (float)(int)Play.field("playerMaxHp").GetValue(gc), gc.PlayerHpImg.fillAmount, 2);
 		Assert.Equal((1 + 3 + 3 + 3).ToString(), gc.battleScore.text);
 	}
 }
@@ -99,22 +81,9 @@ public class SkillTests
 
 	static GameController start(int hero, int status, int partnerStatus)
 	{
-		Play.toMainMenu();
-		Game.heroIndex = hero;
-		Game.setHeroPayment(hero, status);
+		GameController gc = Play.run(hero, status);
 		Game.setHeroPayment(new[] { 5, 3, 7, 1, 6, 0, 4, 2 }[hero], partnerStatus);
-		Host.loadScene("GameScene");
-		Host.run(0.2f);
-		Play.key(KeyCode.Return);
-		return GameController.gameManager;
-	}
-
-	static HeroController hero() { return GameObject.Find("hero").GetComponentInChildren<HeroController>(); }
-
-	static void pay()
-	{
-		Android.BoxActivity.answer = "ok";
-		Play.key(KeyCode.Return, 0.3f);
+		return gc;
 	}
 
 	[Fact]
@@ -124,19 +93,19 @@ public class SkillTests
 		Play.key(KeyCode.Alpha1);
 		Assert.Equal(0, power(gc)[0]);
 		Assert.False(gc.skillTimes[0].enabled);
-		Assert.True(hero().getSkilling());
+		Assert.True(Play.hero().getSkilling());
 		Host.run(2f);
-		Assert.False(hero().getSkilling());
+		Assert.False(Play.hero().getSkilling());
 		Assert.True(power(gc)[0] >= 2 && power(gc)[0] <= 6);
 		Assert.Equal(power(gc)[0] / 100f, gc.powerFill[0].fillAmount, 2);
 
 		Play.key(KeyCode.LeftArrow);
 		Assert.Contains("确认购买技能充能吗?", Play.screen());
 		Assert.Equal(0f, Time.timeScale);
-		pay();
+		Play.answer("ok");
 		Assert.Equal(200, power(gc)[0]);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.True(hero().getSkilling());
+		Assert.True(Play.hero().getSkilling());
 	}
 
 	[Fact]
@@ -145,22 +114,22 @@ public class SkillTests
 		GameController gc = start(0, 1, 0);
 		Play.key(KeyCode.Alpha2);
 		Assert.Contains("确认购买草莓战宝吗?", Play.screen());
-		pay();
+		Play.answer("ok");
 		Assert.Equal(2, Game.GetHeroPaymentById(0));
 		Assert.Contains("上官子怡 mecha(Clone)", Play.screen());
-		Assert.True(hero().getSkilling());
+		Assert.True(Play.hero().getSkilling());
 		Host.run(2f);
 
 		Play.key(KeyCode.Alpha3);
 		Assert.Contains("确认购买橙留香吗?", Play.screen());
 		Assert.Contains("资费：30元", Play.screen());
 		Assert.Equal(Product.BUY_SKILL_HERO_30, PayCenter.productID);
-		pay();
+		Play.answer("ok");
 		Assert.Equal(1, Game.GetHeroPaymentById(5));
 		Assert.Contains("确认购买香橙战宝吗?", Play.screen());
-		pay();
+		Play.answer("ok");
 		Assert.Equal(2, Game.GetHeroPaymentById(5));
-		Assert.True(hero().getSkilling());
+		Assert.True(Play.hero().getSkilling());
 		Assert.Equal(0, power(gc)[2]);
 	}
 
@@ -170,14 +139,14 @@ public class SkillTests
 		for (int i = 0; i < 8; i++)
 		{
 			GameController gc = start(i, Game.LevelMax + 1, Game.LevelMax + 1);
-			string name = hero().name.Replace("(Clone)", "");
+			string name = Play.hero().name.Replace("(Clone)", "");
 			foreach (KeyCode key in new[] { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3 })
 			{
 				Play.key(key, 0.4f);
 				Assert.True(power(gc)[key - KeyCode.Alpha1] <= 2);
-				Play.until(() => !hero().getSkilling(), 8);
+				Play.until(() => !Play.hero().getSkilling(), 8);
 			}
-			Assert.True(hero().IsInvoking("playerShoot"));
+			Assert.True(Play.hero().IsInvoking("playerShoot"));
 			Assert.Equal(1f, Time.timeScale);
 			if (i < 7) Assert.Contains(name + " skill 3", Play.screen());
 			Assert.Empty(Host.errors);
