@@ -315,8 +315,12 @@ namespace UnityEngine
 		{
 			Time.advance(dt);
 			Input.beginFrame();
-			List<Action> sends = nextFrame.ToList();
-			nextFrame.Clear();
+			List<Action> sends;
+			lock (nextFrame)
+			{
+				sends = nextFrame.ToList();
+				nextFrame.Clear();
+			}
 			foreach (Action send in sends) send();
 			if (loading != null) loading.advance();
 			Physics2D.step(Time.deltaTime);

@@ -30,8 +30,11 @@ namespace UnityEngine
 				if (s != null) own.Append(" [" + s.name + "]");
 				if (image.fillAmount < 1f) own.Append(" fill " + image.fillAmount.ToString("0.00"));
 			}
+			// Where a moving body is, and a collider that is not part of a body (bullets, shots).
 			Rigidbody2D body = g.GetComponent<Rigidbody2D>();
-			if (body != null && (body.velocity.x != 0 || body.velocity.y != 0 || !body.isKinematic)) own.Append(" at " + (Vector2)t.position);
+			bool moving = body != null && (body.velocity.x != 0 || body.velocity.y != 0 || !body.isKinematic);
+			bool loose = body == null && g.GetComponent<Collider2D>() != null && (t.parent == null || t.parent.GetComponentInParent<Rigidbody2D>() == null);
+			if (moving || loose) own.Append(" at " + (Vector2)t.position);
 			StringBuilder kids = new StringBuilder();
 			foreach (Transform child in t.children.ToList())
 				if (child.gameObject.activeSelf) draw(child, depth + 1, kids);
