@@ -9,9 +9,9 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-	public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
-	public enum PathType { Linear, CatmullRom }
-	public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+	public enum Ease { Linear, OutQuad }
+	public enum PathType { Linear }
+	public enum PathMode { Full3D }
 
 	public delegate void TweenCallback();
 
@@ -62,13 +62,7 @@ namespace DG.Tweening
 
 		static float eased(Ease ease, float t)
 		{
-			switch (ease)
-			{
-				case Ease.Linear: return t;
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-				default: return 1 - (1 - t) * (1 - t);
-			}
+			return ease == Ease.Linear ? t : 1 - (1 - t) * (1 - t);
 		}
 
 		void Update()

@@ -35,7 +35,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		float endsAt = float.MinValue;
 
 		public bool isPlaying { get { return clip != null && (loop ? endsAt == float.MaxValue : Time.unscaledTime < endsAt); } }

@@ -92,7 +92,6 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(source.name);
 			g.tag = source.tag;
-			g.layer = source.layer;
 			g.activeSelf_ = source.activeSelf_;
 			RectTransform from = (RectTransform)source.transform, to = (RectTransform)g.transform;
 			to.localPosition = from.localPosition;

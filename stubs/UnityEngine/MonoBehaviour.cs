@@ -23,10 +23,6 @@ namespace UnityEngine
 			Engine.step(c);
 			return c;
 		}
-
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Coroutine : YieldInstruction

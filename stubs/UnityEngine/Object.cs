@@ -58,7 +58,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelf_ = true, kept, prefab;
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform { get; private set; }
 
 		public GameObject(string name = "GameObject")
@@ -176,7 +175,6 @@ namespace UnityEngine
 		public Transform parent { get { return parent_; } set { SetParent(value); } }
 		public Transform root { get { return parent_ == null ? this : parent_.root; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
 		{

@@ -18,8 +18,6 @@ namespace UnityEngine
 			get { return transform.position; }
 			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		}
-
-		public void MovePosition(Vector2 to) { position = to; }
 	}
 
 	public class Collider2D : Behaviour
@@ -54,7 +52,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider;
-		public Collider2D otherCollider;
 		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
 	}
@@ -101,8 +98,8 @@ namespace UnityEngine
 					}
 					else
 					{
-						deliver(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-						deliver(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+						deliver(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+						deliver(b, "OnCollisionEnter2D", new Collision2D { collider = a });
 					}
 				}
 			foreach ((Collider2D a, Collider2D b) in contacts)

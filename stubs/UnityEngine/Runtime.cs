@@ -68,8 +68,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float fixedTime { get { return time; } }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
 
 		internal static void advance(float dt)
@@ -78,13 +76,11 @@ namespace UnityEngine
 			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			frameCount++;
 		}
 
 		internal static void reset()
 		{
 			time = deltaTime = unscaledDeltaTime = unscaledTime = 0;
-			frameCount = 0;
 			timeScale = 1f;
 		}
 	}
@@ -116,7 +112,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -176,15 +171,12 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { Engine.report(e); }
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 1280; } }
-		public static int height { get { return 720; } }
 	}
 
 	public static class SystemInfo
@@ -223,8 +215,6 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { all[key] = JsonSerializer.SerializeToElement(value); }
 		public static void SetString(string key, string value) { all[key] = JsonSerializer.SerializeToElement(value); }
-		public static bool HasKey(string key) { return all.ContainsKey(key); }
-		public static void DeleteAll() { all.Clear(); }
 
 		public static void Save()
 		{
