@@ -41,14 +41,6 @@ public static class Play
 		until(() => Application.loadedLevelName == "MainScene", 10, true);
 	}
 
-	// Loads a scene as the menus would reach it, after the start has run.
-	public static void scene(string name)
-	{
-		toMainMenu();
-		Host.loadScene(name);
-		Host.run(0.2f);
-	}
-
 	// A run with the hero at the given payment status, started with Return.
 	public static GameController run(int hero, int status)
 	{
