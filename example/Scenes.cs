@@ -185,7 +185,7 @@ public static class Scenes
 	}
 
 	// A hero: body parts head, body and foot, its skills on a child, and a bullet of its own.
-	static GameObject heroPrefab(string name, Type skills, int hero, GameObject bullet)
+	static GameObject heroPrefab(string name, Type skills, GameObject bullet)
 	{
 		GameObject h = obj(name);
 		obj("look", h.transform).AddComponent<Image>().sprite = art(name);
@@ -494,8 +494,8 @@ public static class Scenes
 		for (int i = 0; i < 8; i++)
 		{
 			gc.heroesBullet[i] = bulletPrefab(i);
-			gc.heroes[i] = heroPrefab(names[i] + " mecha", skillTypes[i], i, gc.heroesBullet[i]);
-			gc.heroBoys[i] = heroPrefab(names[i], typeof(SkillComm), i, gc.heroesBullet[i]);
+			gc.heroes[i] = heroPrefab(names[i] + " mecha", skillTypes[i], gc.heroesBullet[i]);
+			gc.heroBoys[i] = heroPrefab(names[i], typeof(SkillComm), gc.heroesBullet[i]);
 		}
 		gc.heroTrans = heroTrans;
 		gc.bulletTrans = bullets;
