@@ -50,6 +50,11 @@ public class RunEventTests
 		Assert.Equal(1f, Time.timeScale);
 
 		Play.key(KeyCode.Alpha9);
+		Play.key(KeyCode.Escape);
+		Assert.False(gc.giftPanel.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+
+		Play.key(KeyCode.Alpha9);
 		Assert.Contains(">Take gift<", Play.screen());
 		Play.answer("ok");
 		Assert.False(DialogGlobal.isDialogActive());

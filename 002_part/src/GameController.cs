@@ -952,6 +952,7 @@ public class GameController : BaseScene
         }
         giftNav.exitAction = delegate () {
             giftPanel.SetActive(false);
+            Resume2(1);
         };
     }
 
