@@ -79,6 +79,11 @@ public class MenuRuleTests
 		child.parentNavigator = top;
 		child.isActiveHide = true;
 		child.gameObject.SetActive(false);
+		// A parent that hides its panel on entry shows it again on return; a hiding child shows its cursor.
+		GameObject panel = new GameObject("panel");
+		top.displayObject = panel.transform;
+		top.isActiveHide = true;
+		child.singleSelect.hide = true;
 		int hovered = -1, confirmed = -1, exits = 0;
 		for (int i = 0; i < 3; i++)
 		{
@@ -101,12 +106,16 @@ public class MenuRuleTests
 		Assert.True(child.isActive);
 		Assert.True(child.gameObject.activeSelf);
 		Assert.Equal(0, child.getSelectIndex());
+		Assert.False(panel.activeSelf);
+		Assert.True(child.singleSelect.list[0].gameObject.activeSelf);
+		Assert.False(child.singleSelect.list[1].gameObject.activeSelf);
 
 		Host.press(KeyCode.Escape);
 		Host.frame();
 		Assert.True(top.isActive);
 		Assert.False(child.isActive);
 		Assert.False(child.gameObject.activeSelf);
+		Assert.True(panel.activeSelf);
 		Assert.Equal(0, exits);
 
 		Host.press(KeyCode.Escape);

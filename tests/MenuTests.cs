@@ -217,6 +217,21 @@ public class MenuTests
 		Host.run(0.7f);
 		Assert.False(DialogGlobal.isDialogActive());
 
+		// A later dialog is neither closed by an info's delay nor given an earlier dialog's back.
+		bool earlier = false;
+		cancelled = false;
+		DialogGlobal.dialogInfo("wait a moment", 1f);
+		DialogGlobal.dialogOK("still here", null, () => earlier = true);
+		Host.run(1.2f);
+		Assert.Contains("message \"still here\"", Play.screen());
+		DialogGlobal.dialogConfirm("really?", null, () => { cancelled = true; DialogGlobal.hide(); });
+		Host.run(0.1f);
+		Assert.True(Host.click("Back"));
+		Host.run(0.1f);
+		Assert.True(cancelled);
+		Assert.False(earlier);
+		Assert.False(DialogGlobal.isDialogActive());
+
 		DialogGlobal.dialogTips("done!");
 		Host.run(0.1f);
 		Assert.Contains("tip \"done!\"", Play.screen());

@@ -108,7 +108,20 @@ public class RunEventTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(gc.warning.activeSelf);
 		Transform boss = GameObject.Find("blocks").transform.Cast<Transform>().First(t => t.name.StartsWith("boss"));
+		// A skill hit just before the timeout does not open the boss to hits while it attacks.
+		gc.cycleRate = 2;
+		Play.until(() => System.Math.Abs(boss.localPosition.x - 330f) < 1f, 5);
+		Host.run(27.5f);
+		Game.setHeroPayment(5, Game.LevelMax + 1);
+		Play.key(KeyCode.Alpha3, 0.5f);
+		Play.until(() => GameObject.Find("bullets").transform.Cast<Transform>().Any(t => t.name.Contains("skill 3")), 3);
+		GameObject.Find("bullets").transform.Cast<Transform>().First(t => t.name.Contains("skill 3")).position = boss.position;
+		Host.run(0.1f);
+		Play.until(() => !Play.hero().getSkilling(), 8);
+		Play.hero().CancelInvoke("playerShoot");
 		Play.until(() => boss.GetComponent<Animator>().GetBool("attacking"), 40);
+		Host.run(3.5f);
+		Assert.False(boss.GetComponent<BossController>().bossCollider.enabled);
 		Play.until(() => GameObject.Find("blocks").transform.Cast<Transform>().Any(t => t.name.StartsWith("shot")), 5);
 		int hp = 5000;
 		Play.field("playerHp").SetValue(gc, hp);

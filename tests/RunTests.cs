@@ -112,11 +112,16 @@ public class SkillTests
 	public void SkillTwoOffersTheHeroUpgradeAndSkillThreeThePartnerBundleUnderTheCap()
 	{
 		GameController gc = start(0, 1, 0);
+		power(gc)[1] = 50;
 		Play.key(KeyCode.Alpha2);
 		Assert.Contains("确认购买草莓战宝吗?", Play.screen());
 		Play.answer("ok");
 		Assert.Equal(2, Game.GetHeroPaymentById(0));
 		Assert.Contains("上官子怡 mecha(Clone)", Play.screen());
+		// A short bar then offers the refill, with the run still paused.
+		Assert.Contains("确认购买技能充能吗?", Play.screen());
+		Assert.Equal(0f, Time.timeScale);
+		Play.answer("ok");
 		Assert.True(Play.hero().getSkilling());
 		Host.run(2f);
 

@@ -26,6 +26,7 @@ public class BabyScene : BaseScene {
 	}
 
 	void Start () {
+		base.Start();
 		init();
 	}
 

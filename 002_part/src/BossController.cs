@@ -171,6 +171,9 @@ public class BossController : MonoBehaviour {
 	//伤害未得手
 	public void damagedFailed(){
 		damaged = false;
+		// A skill hit within the last three seconds must not restore damage during the attack.
+		CancelInvoke("flash");
+		ani.SetBool("skilled",false);
 		AudioManager.getInstance().playSound("暴浆升龙拳");
 
 		this.ani.SetBool("attacking",true);

@@ -12,7 +12,7 @@ public class CycByPoint : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-      transform.Rotate(Vector3.zero,30); 
+      transform.Rotate(Vector3.forward,30); 
     }
 
     // Update is called once per frame

@@ -33,6 +33,9 @@ public class DialogGlobal : MonoBehaviour
 
     private static bool markHide = false;
 
+    // The pending close of an info dialog, stopped when another dialog takes its place.
+    private Coroutine infoClose;
+
     private void Awake()
     {
         // The last instance to wake wins. It survives scene loads, so every new scene must call
@@ -290,6 +293,7 @@ public class DialogGlobal : MonoBehaviour
             dialog_.gameObject.SetActive(true);
             dialog_.okButton.gameObject.SetActive(true);
             dialog_.cancelButton.gameObject.SetActive(false);
+            dialog_.backButton.gameObject.SetActive(true);
 
             dialog_.navigator.col = 1;
             dialog_.navigator.count = 1;
@@ -340,6 +344,8 @@ public class DialogGlobal : MonoBehaviour
         dialog_.navigator.setNavigatorActive(0, null);
         dialog_.navigator.setNavigatorActive(1, null);
         hideAction = null;
+        if (_instance.infoClose != null)
+            _instance.StopCoroutine(_instance.infoClose);
     }
 
 
@@ -379,6 +385,7 @@ public class DialogGlobal : MonoBehaviour
             dialog_.gameObject.SetActive(true);
             dialog_.okButton.gameObject.SetActive(true);
             dialog_.cancelButton.gameObject.SetActive(true);
+            dialog_.backButton.gameObject.SetActive(true);
 
             dialog_.navigator.col = 2;
             dialog_.navigator.count = 2;
@@ -407,6 +414,7 @@ public class DialogGlobal : MonoBehaviour
 
             EventTriggerListener.Get(dialog_.okButton.gameObject).onClick = b => closeActionOK();
             EventTriggerListener.Get(dialog_.cancelButton.gameObject).onClick = b => closeActionCancel();
+            EventTriggerListener.Get(dialog_.backButton.gameObject).onClick = b => closeActionCancel();
         }
         // The final cursor ends on cancel. This overrides the switchSub(0) call made just above.
         dialog_.navigator.switchSub(1, true);
@@ -452,7 +460,7 @@ public class DialogGlobal : MonoBehaviour
             }
             // Info dialogs have no buttons. They close only when the delayed action runs after
             // closeTime seconds, and a custom okAction must hide the dialog itself.
-            _instance.StartCoroutine(Util.DelayToDo(() => closeActionOK(), closeTime));
+            _instance.infoClose = _instance.StartCoroutine(Util.DelayToDo(() => closeActionOK(), closeTime));
 
         }
         

@@ -121,7 +121,7 @@ public class Game : MonoBehaviour
             initRank();
         }
         System.DateTime currentTime = System.DateTime.Now;
-        RankElement e = new RankElement(currentTime.ToString("yyyy年MM月dd日 hh:mm:ss"), score);;
+        RankElement e = new RankElement(currentTime.ToString("yyyy年MM月dd日 HH:mm:ss"), score);;
         ranklist.Add(e);
 
         Comparison<RankElement> comparison = (RankElement r1, RankElement r2) =>

@@ -136,7 +136,7 @@ public class GameController : BaseScene
         {
             if (bossStop)
             {
-                if ((DateTime.Now - createBossStop).Seconds == 8)
+                if ((DateTime.Now - createBossStop).TotalSeconds >= 8)
                 {
                     Time.timeScale = 1f;
                     bossStop = false;
@@ -286,6 +286,8 @@ public class GameController : BaseScene
                     // userSkillAction plays the return sound.
                     playSound = false;
                     userSkillAction();
+                    // userSkillAction resumes the run itself, or leaves it paused for the refill dialog.
+                    return;
                 }
                 Resume2(1);
             }, "确认购买{0}吗?", Game.paySwitch);

@@ -39,7 +39,7 @@ public class HorseController : MonoBehaviour {
         distance = Vector3.Distance(transform.position, vect);
         moveSpeed = distance / t;
         startTime = Time.time;
-        moveStart = true;
+        moveStart = distance > 0;
     }
 
     public void checkActive(){

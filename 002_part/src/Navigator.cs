@@ -294,7 +294,7 @@ public class Navigator : MonoBehaviour {
 			
 		}
 		if(parentNavigator.isActiveHide){
-			parentNavigator.gameObject.SetActive(true);
+			parentNavigator.displayObject.gameObject.SetActive(true);
 		}
 		deselect();
 		parentNavigator.isActive=true;

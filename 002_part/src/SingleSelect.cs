@@ -70,6 +70,9 @@ public class SingleSelect : MonoBehaviour {
 			if(btn!=null){
 
 				if(index!=selectIndex||force){
+				// In hide mode hideAll has just disabled this button too.
+				if(hide)
+					btn.gameObject.SetActive(true);
 				btn.active();
 								}
 			}

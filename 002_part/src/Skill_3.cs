@@ -63,10 +63,10 @@ public class Skill_3 : SkillComm {
 
 	IEnumerator delaySkill_1(float waitTime, Action callback = null){
 		yield return new WaitForSeconds (waitTime);
-		// Restores normal speed; skill_1 is shown again only when a callback exists.
+		// Restores normal speed and shows skill_1 again.
 		Time.timeScale = 1;
+		skill_1.SetActive (true);
 		if (callback != null) {
-			skill_1.SetActive (true);
 			callback ();
 		}
 	}

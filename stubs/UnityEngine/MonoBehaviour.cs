@@ -23,6 +23,8 @@ namespace UnityEngine
 			Engine.step(c);
 			return c;
 		}
+
+		public void StopCoroutine(Coroutine routine) { Engine.coroutines.Remove(routine); }
 	}
 
 	public class Coroutine : YieldInstruction
