@@ -79,7 +79,8 @@ public class MenuRuleTests
 		child.parentNavigator = top;
 		child.isActiveHide = true;
 		child.gameObject.SetActive(false);
-		// A parent that hides its panel on entry shows it again on return; a hiding child shows its cursor.
+		// A parent that hides its panel on entry shows it again on return; a hiding child shows its
+		// cursor.
 		GameObject panel = new GameObject("panel");
 		top.displayObject = panel.transform;
 		top.isActiveHide = true;

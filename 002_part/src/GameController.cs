@@ -286,7 +286,8 @@ public class GameController : BaseScene
                     // userSkillAction plays the return sound.
                     playSound = false;
                     userSkillAction();
-                    // userSkillAction resumes the run itself, or leaves it paused for the refill dialog.
+                    // userSkillAction resumes the run itself, or leaves it paused for the refill
+                    // dialog.
                     return;
                 }
                 Resume2(1);
