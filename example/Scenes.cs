@@ -487,7 +487,7 @@ public static class Scenes
 		gc.cloud = cloud;
 		gc.startArrow = startArrow;
 		gc.Door = doorObj;
-		Type[] skillTypes = { typeof(Skill_0), typeof(SKill_2), typeof(Skill_3), typeof(Skill_4), typeof(Skill_5), typeof(Skill_6), typeof(Skill_7), typeof(Skill_8_1) };
+		Type[] skillTypes = { typeof(Skill_0), typeof(Skill_2), typeof(Skill_3), typeof(Skill_4), typeof(Skill_5), typeof(Skill_6), typeof(Skill_7), typeof(Skill_8_1) };
 		gc.heroesBullet = new GameObject[8];
 		gc.heroes = new GameObject[8];
 		gc.heroBoys = new GameObject[8];

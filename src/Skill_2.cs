@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Skill set of arrows, knives and a coin shower.
 /// </summary>
-public class SKill_2 : SkillComm {
+public class Skill_2 : SkillComm {
 
     private int arrow_no = 3;	
 	private int knife_count = 3;	
@@ -34,7 +34,7 @@ public class SKill_2 : SkillComm {
 	public override void useSkill_2(Action callback = null){
 		for (int i = 0; i < knife_count; i++) {
 			// Knives leave 0.4 s apart; the last, at 0.8 s, fires the callback.
-			StartCoroutine (createKnife6 (i * 0.4f, i, callback));
+			StartCoroutine (createKnife (i * 0.4f, i, callback));
 		}
 	}
 
@@ -62,16 +62,16 @@ public class SKill_2 : SkillComm {
 		}
     }
 
-    public IEnumerator createKnife6(float waitTime, int times = 0, Action callback = null){
+    public IEnumerator createKnife(float waitTime, int times = 0, Action callback = null){
         yield return new WaitForSeconds (waitTime);
-        GameObject arrow = Instantiate (skill_2, heroTrans.position, Quaternion.identity) as GameObject;
-        arrow.SetActive (true);
-        arrow.transform.SetParent (skillTrans);
-        arrow.transform.localScale = Vector3.one;
+        GameObject knife = Instantiate (skill_2, heroTrans.position, Quaternion.identity) as GameObject;
+        knife.SetActive (true);
+        knife.transform.SetParent (skillTrans);
+        knife.transform.localScale = Vector3.one;
 		if (times == knife_count - 1 && callback != null) {
 			callback ();
 		}
-		Destroy(arrow, 3f);
+		Destroy(knife, 3f);
     }
 
 	// Skill3 -Coins
