@@ -94,7 +94,7 @@ public class GameController : BaseScene
             checkPointGiftText.text = "3000云币";
         }
 
-        initGameConfig2(delegate() {
+        initGameConfigByAsset(delegate() {
             initGuiActions();
             initHero(Game.heroIndex);
             initNav();
@@ -148,16 +148,16 @@ public class GameController : BaseScene
             }
             else if (Keyboard.isKeyDownBack)
             {
-                Resume2(0);
+                setTimeScale(0);
                 DialogGlobal.dialogConfirm("确认退出吗?", delegate() {
                     HeroDamaged = false;
-                    Resume2(1);
+                    setTimeScale(1);
                     Game.addScore2Rank(battleScoreInt);
                     Game.goLevel = 1;
                     changeScene("RoleScene");
                 },delegate() {
                     DialogGlobal.hide();
-                    Resume2(1);
+                    setTimeScale(1);
                 }); 
             }
             // 换英雄
@@ -182,7 +182,7 @@ public class GameController : BaseScene
             }
             else if (Keyboard.isKeyDownNum9)
             {
-                Resume2(0);
+                setTimeScale(0);
                 giftPanel.SetActive(true);
             }
         }
@@ -229,7 +229,7 @@ public class GameController : BaseScene
             if (playerPower[powerIndex] < 100)
             {
                 
-                Resume2(0);
+                setTimeScale(0);
                 PayCenter.pay(Product.POWER_CHARGE, delegate(PayResult pr, Product productID) {
                     if (pr == PayResult.OK)
                     {
@@ -243,12 +243,12 @@ public class GameController : BaseScene
                         powerFill[powerIndex].DOFillAmount(1f, 2f);
                         heroGO.useSkill(skill_id, playSound);
                     }
-                    Resume2(1);
+                    setTimeScale(1);
                 }, "确认购买{0}吗?", Game.paySwitch);
             }
             else
             {
-                Resume2(1);
+                setTimeScale(1);
                 // A full bar holds at least 100, so one use takes 100 off. A bought 200 drops to
                 // 100 and stays full.
                 playerPower[powerIndex] -= 100;
@@ -268,7 +268,7 @@ public class GameController : BaseScene
         // 2, rebuilds it, then fires the skill.
         if (skill_id == 2 && heroPayStatus < 2)
         {
-            Resume2(0);
+            setTimeScale(0);
             Product product = ProductConfig.getProductByHeroId(Game.heroIndex, heroPayStatus);
             PayCenter.pay(product, delegate (PayResult pr, Product productID)
             {
@@ -290,13 +290,13 @@ public class GameController : BaseScene
                     // dialog.
                     return;
                 }
-                Resume2(1);
+                setTimeScale(1);
             }, "确认购买{0}吗?", Game.paySwitch);
 
         }
         else if (skill_id == 3  && ((HeroPayStatus < 2 || heroPayStatus < 2)))
         {
-            Resume2(0);
+            setTimeScale(0);
             List<Product> productList = new List<Product>();
             List<int> buyProds = new List<int>();
             // Status 1 buys only the next step for the current hero. Status 0 would have sent
@@ -366,7 +366,7 @@ public class GameController : BaseScene
                     useSkill(3, playSound);
                 } else
                 {
-                    Resume2(1);
+                    setTimeScale(1);
                 }
 
             }, "确认购买{0}吗?", Game.paySwitch);
@@ -405,7 +405,7 @@ public class GameController : BaseScene
             createBoss();
             hasBoss = true;
             cloud.SetActive(true);
-            Invoke("disenableCould", 5f);
+            Invoke("disableCloud", 5f);
             return;
         }
         int roadColIndex = UnityEngine.Random.Range(0,roadBlocks.Length);
@@ -433,7 +433,7 @@ public class GameController : BaseScene
         };
     }
 
-    void disenableCould()
+    void disableCloud()
     {
         cloud.SetActive(false);
     }
@@ -459,10 +459,10 @@ public class GameController : BaseScene
     {
         // Creates the boss off screen to the right, then switches the backdrop to boss art.
         Vector3 pos = new Vector3(770, 80, 0);
-        GameObject bg = Instantiate(boss, pos, Quaternion.identity) as GameObject;
-        bg.transform.SetParent(roadBlockHolder.transform);
-        bg.transform.localScale = Vector3.one;
-        bg.transform.localPosition = pos;
+        GameObject bossObject = Instantiate(boss, pos, Quaternion.identity) as GameObject;
+        bossObject.transform.SetParent(roadBlockHolder.transform);
+        bossObject.transform.localScale = Vector3.one;
+        bossObject.transform.localPosition = pos;
         setBossGround();
     }
 
@@ -474,7 +474,7 @@ public class GameController : BaseScene
         // baby form first turns into the mecha, so the hero is rebuilt only then.
         if (HeroPayStatus2 < 10)
         {
-            Resume2(0);
+            setTimeScale(0);
             PayCenter.pay(Product.UPDATE_MECHA, delegate(PayResult pr, Product productID) {
                 if (pr == PayResult.OK)
                 {
@@ -496,7 +496,7 @@ public class GameController : BaseScene
                     // The level shown is the status minus one.
                     lvText.text = Convert.ToString(HeroPayStatus2 - 1);
                 }
-                Resume2(1);
+                setTimeScale(1);
             }, "加强战宝，击杀BOSS更容易!", Game.paySwitch);
         }
     }
@@ -539,7 +539,7 @@ public class GameController : BaseScene
     /// Reads config from the assigned text assets. This runs synchronously, so initOk is set before
     /// Start returns.
     /// </summary>
-    void initGameConfig2(System.Action next)
+    void initGameConfigByAsset(System.Action next)
     {
         gameConfig = JsonMapper.ToObject(gameConfigText.text.Trim());
         rechangeConf = JsonMapper.ToObject(rechangMechaText.text.Trim());
@@ -623,7 +623,7 @@ public class GameController : BaseScene
 
             if(playerHp <= 0)
             {
-                Resume2(0);
+                setTimeScale(0);
                 PayCenter.pay(Product.REVIVE, delegate(PayResult pr, Product pid) {
                     if(pr == PayResult.OK)
                     {
@@ -632,7 +632,7 @@ public class GameController : BaseScene
                         playerHp = playerMaxHp;
                         PlayerHpImg.GetComponent<Image>().DOFillAmount(1f, 2f).SetUpdate(true);
                         heroGO.playerImmune();
-                        Resume2(1);
+                        setTimeScale(1);
                     }
                     else 
                     {
@@ -641,7 +641,7 @@ public class GameController : BaseScene
                         HeroDamaged = false;
                         Game.addScore2Rank(battleScoreInt);
                         Game.goLevel = 1;
-                        Resume2(1);
+                        setTimeScale(1);
                         changeScene("RoleScene");
                     }
 
@@ -724,7 +724,7 @@ public class GameController : BaseScene
         horseCtrl.checkActive();
         if (Game.checkPointSelectDefault)
         {
-            Resume2(0);
+            setTimeScale(0);
             giftPanel.SetActive(true);
         }
     }
@@ -763,7 +763,7 @@ public class GameController : BaseScene
         }
     }
 
-    void Resume2(int scale = 0)
+    void setTimeScale(int scale = 0)
     {
         Time.timeScale = scale;
     }
@@ -776,7 +776,7 @@ public class GameController : BaseScene
     {
         if (index == -1)
         {
-            Resume2(0);
+            setTimeScale(0);
             int HeroPayStatus = Game.GetHeroPaymentById(Game.heroIndex);
             if (HeroPayStatus < 2)
             {
@@ -791,12 +791,12 @@ public class GameController : BaseScene
                         playerHp = playerMaxHp;
                         PlayerHpImg.GetComponent<Image>().DOFillAmount(1f, 2f);
                     }
-                        Resume2(1);
+                        setTimeScale(1);
                 },"确认购买{0}吗?",Game.paySwitch);
             }
             else { 
                 mechaPanel.SetActive(!mechaPanel.activeSelf);
-                Resume2(mechaPanel.activeSelf?0:1);
+                setTimeScale(mechaPanel.activeSelf?0:1);
             }
         }
         else
@@ -817,7 +817,7 @@ public class GameController : BaseScene
                     }
                     else
                     {
-                        Resume2(1);
+                        setTimeScale(1);
                     }
                 }, "确认购买{0}吗?", Game.paySwitch);
             }
@@ -826,7 +826,7 @@ public class GameController : BaseScene
                 Destroy(hero);
                 Game.heroIndex = heroIndex;
                 initHero(Game.heroIndex);
-                Resume2(1);
+                setTimeScale(1);
                 heroGO.setGravity(heroGravity, bulletInterval);    
             }
             
@@ -843,12 +843,12 @@ public class GameController : BaseScene
     /// </summary>
     private void initHero(int heroIndex = 0)
     {
-        int ri = Convert.ToInt32(Game.heroesConfig[heroIndex]["mecha"].ToString());
+        int mechaIndex = Convert.ToInt32(Game.heroesConfig[heroIndex]["mecha"].ToString());
         int HeroPayStatus = Game.GetHeroPaymentById(heroIndex);
         if (HeroPayStatus >= 2)
         {
             playerMaxHp = Game.getHp(heroIndex);
-            hero = Instantiate(heroes[ri], heroTrans.transform.localPosition, Quaternion.identity) as GameObject;
+            hero = Instantiate(heroes[mechaIndex], heroTrans.transform.localPosition, Quaternion.identity) as GameObject;
             heroName.sprite = heroNameImgs[heroIndex];
             lvText.text = Convert.ToString(HeroPayStatus - 1);
         }
@@ -860,7 +860,7 @@ public class GameController : BaseScene
         }
         else
         {
-            Resume2(1);
+            setTimeScale(1);
             changeScene("RoleScene");
             return;
         }
@@ -940,22 +940,22 @@ public class GameController : BaseScene
                             powerIncr = 3;
                             horseCtrl.checkActive();
                             Game.Horse = 0;
-                            Resume2(1);
+                            setTimeScale(1);
                         }
-                        Resume2(1);
+                        setTimeScale(1);
 
                     }
                     );
                 }
                 else
                 {
-                    Resume2(1);
+                    setTimeScale(1);
                 }
             });
         }
         giftNav.exitAction = delegate () {
             giftPanel.SetActive(false);
-            Resume2(1);
+            setTimeScale(1);
         };
     }
 
