@@ -13,7 +13,7 @@ public class BossController : MonoBehaviour {
 		AudioManager.getInstance().stopMusic();
 
 		// Entry: move in to x 330, start shaking, then open the 30-second damage window.
-		System.Action fuc=()=>{
+		System.Action enter=()=>{
 			AudioManager.getInstance().playMusicByName("boss背景音2",true);
 
 			this.transform.DOLocalMoveX(330f,2f,true).OnComplete(delegate() {
@@ -48,11 +48,11 @@ public class BossController : MonoBehaviour {
 
 		if(GameController.gameManager.bossSound){
 			Debug.Log("boss start");
-			fuc();
+			enter();
 			AudioManager.getInstance().playSound("BOSS出现");
 		}else{
 			// Without the boss sound flag, entry waits for the laugh clip to finish.
-			AudioManager.getInstance().playSound("哈哈哈",fuc);
+			AudioManager.getInstance().playSound("哈哈哈",enter);
 		}
 
 
@@ -202,7 +202,7 @@ public class BossController : MonoBehaviour {
 	public Image bloodFront;
 	public Image bloodBackend;
 	public Text bloodText;
-	static System.Action db; 
+	static System.Action restoreMusic; 
 	float perSlideHp = 1000f;
 
 	public void checkDamaged(){
@@ -213,7 +213,7 @@ public class BossController : MonoBehaviour {
 			CancelInvoke("damagedFailed");
 			CancelInvoke("powerMecha");
 
-			 db=()=>{
+			 restoreMusic=()=>{
 				AudioManager.getInstance().stopMusic().playCurSceneMusic();
 			};
 
@@ -225,15 +225,15 @@ public class BossController : MonoBehaviour {
 
 				// Range(1,50) gives 1-49, so 25-49 picks the first line: 25 of 49.
 				if(UnityEngine.Random.Range(1,50) >= 25){
-					AudioManager.getInstance().playSound("我一定会回来报仇的",db);
+					AudioManager.getInstance().playSound("我一定会回来报仇的",restoreMusic);
 				}else{
-					AudioManager.getInstance().playSound("我不会输的",db);
+					AudioManager.getInstance().playSound("我不会输的",restoreMusic);
 				}
 
 				damaged = false;
 
 			}else{
-				AudioManager.getInstance().playSound("3.被打败的台词",db);
+				AudioManager.getInstance().playSound("3.被打败的台词",restoreMusic);
 				damaged = false;
 			}
 		

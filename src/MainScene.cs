@@ -82,7 +82,7 @@ public class MainScene : BaseScene
     void init()
     {
         DialogGlobal.setCanvas(transform);
-        initNagivator();
+        initNavigator();
         resetActivity();
         door.gameObject.SetActive(true);
         AudioManager.getInstance().init();
@@ -141,7 +141,7 @@ public class MainScene : BaseScene
         }
     }
 
-    void initNagivator()
+    void initNavigator()
     {
         // Escape on the main menu asks before quitting the application.
         navigator.exitAction = () =>
@@ -183,16 +183,16 @@ public class MainScene : BaseScene
     /// </summary>
     void resetWidth(RectTransform obj, float width)
     {
-        var X = obj.sizeDelta;
-        X.x = width;
-        obj.sizeDelta = X;
+        var size = obj.sizeDelta;
+        size.x = width;
+        obj.sizeDelta = size;
     }
 
     void resetX(RectTransform obj, float x)
     {
-        var X = obj.localPosition;
-        X.x = x;
-        obj.localPosition = X;
+        var position = obj.localPosition;
+        position.x = x;
+        obj.localPosition = position;
     }
 
     void bought(bool success = true)
