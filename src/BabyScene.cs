@@ -179,8 +179,7 @@ public class BabyScene : BaseScene {
 		
 		actionNavigator.exitAction = (()=>{			
 			
-			string nextScene=  prevScene();
-			changeScene(nextScene);	
+			changeScene(prevScene());
 			
 		});
 
@@ -201,8 +200,7 @@ public class BabyScene : BaseScene {
 	}
 
 	void goNextScene(){
-		string sceneName =  nextScene();
-		changeScene(sceneName);
+		changeScene(nextScene());
 
 	}
 

@@ -145,9 +145,9 @@ public class EquipScene : BaseScene
         Game.paySwitch = Game.equipSelectDefault;
         // With the equip default on, the cursor starts on upgrade (0) or unlock (1); with it off,
         // it starts on continue (2).
-        var defaultCusor = Game.paySwitch ? (flag ? 0 : 1) : 2;
-        actionNavigator.defaultCursor = defaultCusor; // 默认光标位置
-        actionNavigator.switchSub(defaultCusor);
+        var defaultCursor = Game.paySwitch ? (flag ? 0 : 1) : 2;
+        actionNavigator.defaultCursor = defaultCursor; // 默认光标位置
+        actionNavigator.switchSub(defaultCursor);
         Game.paySwitch = payBak;
     }
 
@@ -237,16 +237,16 @@ public class EquipScene : BaseScene
     void updateATK(int level)
     {
         var hero = Game.heroIndex;
-        var nexLevel = level + 1;
+        var nextLevel = level + 1;
         if (level == 1)
         {
-            nexLevel = 2;
+            nextLevel = 2;
             level = 1;
         }
-        if (nexLevel > levelMax + 1)
-            nexLevel = levelMax + 1;
+        if (nextLevel > levelMax + 1)
+            nextLevel = levelMax + 1;
         var rightNow = Game.getDamage(hero, level);
-        var rightNext = Game.getDamage(hero, nexLevel);
+        var rightNext = Game.getDamage(hero, nextLevel);
         // The blue "+ n" suffix appears only when the next level actually raises the stat; at the
         // cap it is omitted.
         atkText.text = rightNow.ToString() + ((rightNext - rightNow > 0) ? ("<color=\"#00A4FFFF\"> + " + (rightNext - rightNow) + "</color>") : string.Empty);
@@ -257,16 +257,16 @@ public class EquipScene : BaseScene
     void updateSpeed(int level)
     {
         var hero = Game.heroIndex;
-        var nexLevel = level + 1;
+        var nextLevel = level + 1;
         if (level == 1)
         {
-            nexLevel = 2;
+            nextLevel = 2;
             level = 1;
         }
-        if (nexLevel > levelMax + 1)
-            nexLevel = levelMax + 1;
+        if (nextLevel > levelMax + 1)
+            nextLevel = levelMax + 1;
         var rightNow = Game.getSpeed(hero, level);
-        var rightNext = Game.getSpeed(hero, nexLevel);
+        var rightNext = Game.getSpeed(hero, nextLevel);
         speedText.text = rightNow.ToString() + ((rightNext - rightNow > 0) ? ("<color=\"#00A4FFFF\"> + " + (rightNext - rightNow) + "</color>") : string.Empty);
         speedNow.fillAmount = (rightNow) / slotMax[1];
         speedNext.fillAmount = (rightNext) / slotMax[1];
@@ -275,16 +275,16 @@ public class EquipScene : BaseScene
     void updateHP(int level)
     {
         var hero = Game.heroIndex;
-        var nexLevel = level + 1;
+        var nextLevel = level + 1;
         if (level == 1)
         {
-            nexLevel = 2;
+            nextLevel = 2;
             level = 1;
         }
-        if (nexLevel > levelMax + 1)
-            nexLevel = levelMax + 1;
+        if (nextLevel > levelMax + 1)
+            nextLevel = levelMax + 1;
         var rightNow = Game.getHp(hero, level);
-        var rightNext = Game.getHp(hero, nexLevel);
+        var rightNext = Game.getHp(hero, nextLevel);
         hpText.text = rightNow.ToString() + ((rightNext - rightNow > 0) ? ("<color=\"#00A4FFFF\"> + " + (rightNext - rightNow) + "</color>") : string.Empty);
         hpNow.fillAmount = (rightNow) / slotMax[2];
         hpNext.fillAmount = (rightNext) / slotMax[2];
@@ -304,8 +304,7 @@ public class EquipScene : BaseScene
 
     void goNextScene()
     {
-        var bak = nextScene();
-        changeScene(bak);
+        changeScene(nextScene());
     }
 
     /// <summary>

@@ -48,8 +48,7 @@ public class PetScene : BaseScene
 
         actionNavigator.exitAction = () =>
         {
-            var prev = prevScene();
-            changeScene(prev);
+            changeScene(prevScene());
         };
 
         var payBak = Game.paySwitch;
@@ -57,9 +56,9 @@ public class PetScene : BaseScene
         // restored for the actual purchase.
         Game.paySwitch = Game.horseSelectDefault;
         // With the horse default on, the cursor starts on buy (0); otherwise on skip (1).
-        var defaultCusor = Game.paySwitch ? 0 : 1;
-        actionNavigator.defaultCursor = defaultCusor; // 默认光标位置
-        actionNavigator.switchSub(defaultCusor);
+        var defaultCursor = Game.paySwitch ? 0 : 1;
+        actionNavigator.defaultCursor = defaultCursor; // 默认光标位置
+        actionNavigator.switchSub(defaultCursor);
         Game.paySwitch = payBak;
     }
 
@@ -94,8 +93,7 @@ public class PetScene : BaseScene
 
     void goNextScene()
     {
-        var bak = nextScene();
-        changeScene(bak);
+        changeScene(nextScene());
     }
 
     string nextScene()

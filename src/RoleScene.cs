@@ -100,11 +100,8 @@ public class RoleScene : BaseScene
     void updateATK(int level)
     {
         var hero = Game.heroIndex;
-        var nexLevel = level + 1;
         if (level == 1)
             level = 1;
-        if (nexLevel > levelMax + 1)
-            nexLevel = levelMax + 1;
         // The "now" bar always shows level 1 and the "next" bar shows the hero's current level, so
         // the gap shows what upgrades have added.
         var rightNow = Game.getDamage(hero, 1);
@@ -117,7 +114,6 @@ public class RoleScene : BaseScene
     void updateSpeed(int level)
     {
         var hero = Game.heroIndex;
-        var nexLevel = level + 1;
         if (level == 1)
             level = 1;
         var rightNow = Game.getSpeed(hero, 1);
@@ -130,7 +126,6 @@ public class RoleScene : BaseScene
     void updateHP(int level)
     {
         var hero = Game.heroIndex;
-        var nexLevel = level + 1;
         if (level == 1)
             level = 1;
         var rightNow = Game.getHp(hero, 1);
@@ -206,8 +201,7 @@ public class RoleScene : BaseScene
 
     void goNextScene()
     {
-        var bak = nextScene();
-        changeScene(bak);
+        changeScene(nextScene());
     }
 
     string nextScene()
