@@ -204,27 +204,23 @@ public class Navigator : MonoBehaviour {
 
 
 			if(keyCode==KeyCode.UpArrow){
-				int index = selectIndex;
-				index = keyMap.getNext(KeyMap.Direct.UP,selectIndex);
+				int index = keyMap.getNext(KeyMap.Direct.UP,selectIndex);
 				switchSub(index,true);
 				return index;
 			}
 			else if(keyCode==KeyCode.DownArrow){
-				int index = selectIndex;
-				index = keyMap.getNext(KeyMap.Direct.DOWN,selectIndex);
+				int index = keyMap.getNext(KeyMap.Direct.DOWN,selectIndex);
 				switchSub(index,true);
 				return index;
 			}
 			else if(keyCode==KeyCode.LeftArrow){
-				int index = selectIndex;
-				index = keyMap.getNext(KeyMap.Direct.LEFT,selectIndex);
+				int index = keyMap.getNext(KeyMap.Direct.LEFT,selectIndex);
 				switchSub(index,true);
 				return index;
 			}
 			else if(keyCode==KeyCode.RightArrow){
-				int index = selectIndex;
 				Debug.Log(keyMap);
-				index = keyMap.getNext(KeyMap.Direct.RIGHT,selectIndex);
+				int index = keyMap.getNext(KeyMap.Direct.RIGHT,selectIndex);
 				switchSub(index,true);
 				return index;
 			}
