@@ -100,7 +100,6 @@ public class Game : MonoBehaviour
     public static void initRank()
     {
         string strRank = PlayerPrefs.GetString("rank",string.Empty);
-        string dt = System.DateTime.Now.ToString("yyyy年MM月dd日 HH:mm:ss");
         
         ranklist = new List<RankElement>();
         if (strRank != string.Empty)
@@ -192,13 +191,12 @@ public class Game : MonoBehaviour
         }
         set
         {
-            int num = value;
             PlayerPrefs.SetInt("Crystal", value);
             PlayerPrefs.Save();
         }
     }
 
-    public static int GameRebornPosion
+    public static int GameRebornPotion
     {
         get
         {
@@ -211,7 +209,7 @@ public class Game : MonoBehaviour
         }
     }
 
-    public static int GamePosion
+    public static int GamePotion
     {
         get
         {
