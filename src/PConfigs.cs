@@ -125,13 +125,13 @@ public class PConfigs
 		}
 	}
 
-	public static string CHECKASSERTSUPDATEURL {
+	public static string CHECKASSETSUPDATEURL {
 		get {
 			return PublishConfig.IsDevMode ? "http://dev-hot-chkver.game-host.example" : "http://hot-chkver.game-host.example";
 		}
 	}
 
-	public static string ASSERTSUPDATEURL {
+	public static string ASSETSUPDATEURL {
 		get {
 			return PublishConfig.IsDevMode ? "http://hot-update3.game-host.example/texas/v1/" : "http://hot-update.game-host.example/texas/v1/";
 		}
@@ -158,7 +158,7 @@ public class PConfigs
 
 	#region 需要请求回来的
 	private LitJson.JsonData _vipConfig;
-	private LitJson.JsonData _bonesConfig;
+	private LitJson.JsonData _bonusConfig;
 	private int[] _vipExpConfig;
 
 	private LitJson.JsonData _itemConfig;
@@ -211,11 +211,11 @@ public class PConfigs
 	{
 		NetEvent.getChannelConfig (BONUSCONFIGURL, "BonusConfig.json", delegate(string res) {
 			try {
-				_bonesConfig = LitJson.JsonMapper.ToObject (res);
-				tryDownImage (_bonesConfig);
+				_bonusConfig = LitJson.JsonMapper.ToObject (res);
+				tryDownImage (_bonusConfig);
 			} catch (Exception exc) {
 				Debug.Log (exc.ToString ());
-				_bonesConfig = null;
+				_bonusConfig = null;
 			}
 		});
 	}
@@ -453,9 +453,9 @@ public class PConfigs
 		return _vip_unit;
 	}
 
-	public LitJson.JsonData getBonesConfig ()
+	public LitJson.JsonData getBonusConfig ()
 	{
-		return _bonesConfig;
+		return _bonusConfig;
 	}
 	#endregion
 
@@ -487,7 +487,7 @@ public class PConfigs
 		get { return "OPENID_SALT_PLACEHOLDER"; }
 	}
 
-	#region Gettes
+	#region Getters
 
 	public int[] getVipExpConfig ()
 	{
@@ -569,7 +569,7 @@ public class PConfigs
 		if (_advConfig == null) {
 			downAdvConfig ();
 		}
-		if (_bonesConfig == null) {
+		if (_bonusConfig == null) {
 			downBonusConfig ();
 		}
 		if (_vipConfig == null) {

@@ -19,7 +19,7 @@ public class ConfigTests
 
 	static bool loaded(PConfigs c)
 	{
-		return c.getVipConfig() != null && c.getBonesConfig() != null && c.getAdvConfigs() != null && c.getCheckInConfig() != null
+		return c.getVipConfig() != null && c.getBonusConfig() != null && c.getAdvConfigs() != null && c.getCheckInConfig() != null
 			&& c.getLotteryConfig() != null && c.getMallConfig() != null && c.getActivityConfig() != null && c.getQuickPayConfig() != null;
 	}
 
