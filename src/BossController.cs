@@ -143,7 +143,7 @@ public class BossController : MonoBehaviour {
 		go.transform.localScale = Vector3.one;
 		go.transform.position = this.transform.position;
 
-		go.transform.SetParent(this.transform.parent.transform);
+		go.transform.SetParent(this.transform.parent);
 
 		go.transform.DOLocalMoveX(-700f,2f).SetEase(Ease.Linear).OnComplete(delegate() {
 			Destroy(go);
@@ -181,7 +181,7 @@ public class BossController : MonoBehaviour {
 		// First shot after 3 seconds, then one per second until shootingTimes hits 3.
 		this.InvokeRepeating("shooting",3f,1f);
 
-		GameController.gameManager.crossPer = 15;
+		GameController.gameManager.crossPer = GameController.WITHOUT_WARNING;
 
 
 	}

@@ -69,7 +69,7 @@ public class DialogGlobal : MonoBehaviour
             // canvas would otherwise shrink or grow the dialog.
             Dialog t = Instantiate(_instance.dialogPrefab, pos, q) as Dialog;
             t.transform.SetParent(newCanvas);
-            t.transform.localScale = new Vector3(1, 1, 1);
+            t.transform.localScale = Vector3.one;
             _instance.dialog = t;
             // The dialog starts hidden and is only shown by dialogOK, dialogConfirm or dialogInfo.
             t.gameObject.SetActive(false);
@@ -127,7 +127,7 @@ public class DialogGlobal : MonoBehaviour
             Quaternion q = rct.rotation;
             Dialog t = Instantiate(_instance.payViewPrefab, pos, q) as Dialog;
             t.transform.SetParent(newCanvas);
-            t.transform.localScale = new Vector3(1, 1, 1);
+            t.transform.localScale = Vector3.one;
             _instance.payView = t;
             t.gameObject.SetActive(false);
 
@@ -194,7 +194,7 @@ public class DialogGlobal : MonoBehaviour
             Quaternion q = rct.rotation;
             Tips t = Instantiate(_instance.tipsPrefab, pos, q) as Tips;
             t.transform.SetParent(_instance.canvas);
-            t.transform.localScale = new Vector3(1, 1, 1);
+            t.transform.localScale = Vector3.one;
             _instance.tips = t;
 
          
@@ -229,7 +229,7 @@ public class DialogGlobal : MonoBehaviour
             Quaternion q = rct.rotation;
             Tips t = Instantiate(_instance.tipsPrefab, pos, q) as Tips;
             t.transform.SetParent(_instance.canvas);
-            t.transform.localScale = new Vector3(1, 1, 1);
+            t.transform.localScale = Vector3.one;
             _instance.tips = t;
 
 
@@ -558,9 +558,9 @@ public class DialogGlobal : MonoBehaviour
             Quaternion q = rct.rotation;
             Loading t = Instantiate(_instance.loadingPrefab, pos, q) as Loading;
             t.transform.SetParent(_instance.canvas);
-            t.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            t.transform.localScale = Vector3.one;
             // Unlike the dialogs, the loading screen is centred on the canvas's local origin.
-            t.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+            t.transform.localPosition = Vector3.zero;
             _instance.loading = t;
             loading = t;
         }

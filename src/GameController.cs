@@ -136,7 +136,7 @@ public class GameController : BaseScene
         {
             if (bossStop)
             {
-                if ((DateTime.Now - createBossStop).TotalSeconds >= 8)
+                if ((DateTime.Now - createBossStop).TotalSeconds >= CREATE_BOSS_DELAY)
                 {
                     Time.timeScale = 1f;
                     bossStop = false;
@@ -615,7 +615,7 @@ public class GameController : BaseScene
                 difValue *= 2;
             }
             playerHp += difValue;
-            float percent = (float) playerHp / (float) playerMaxHp;
+            float percent = (float) playerHp / playerMaxHp;
             // SetUpdate(true) keeps the bar animating while the game is paused for the revive
             // dialog.
             PlayerHpImg.GetComponent<Image>().DOFillAmount(Math.Max(percent, 0), 0.5f).SetEase(Ease.Linear).SetUpdate(true);

@@ -12,7 +12,7 @@ public class Skill_5 : SkillComm
 {
     private int arrow_no = 3;//箭的数量
     private int heartCount = 2;//点赞的数量
-    private Vector3 startPos = new Vector3(0, 0, 0);
+    private Vector3 startPos = Vector3.zero;
     private Vector3 heartUpperPos = new Vector3(284, 237, 0);
     private Vector3 heartDownerPos = new Vector3(284, -34, 0);
     private Vector3 heartTargetPos = new Vector3(534, 0, 0);

@@ -5,7 +5,7 @@ using DG.Tweening;
 
 public class Skill_7 : SkillComm
 {
-    private Vector3 startPos = new Vector3(0, 0, 0);
+    private Vector3 startPos = Vector3.zero;
     private Vector3 heartUpperPos = new Vector3(284, 237, 0);
     /// <summary>
     /// Unlike Skill_5, the lower control point mirrors the upper one, so the two arcs are

@@ -15,7 +15,7 @@ public class Stage : MonoBehaviour {
 	public void stopAnimate(){
 		if(animator!=null){
 			animator.enabled = false;
-			transform.localScale = new Vector3(1,1,1);
+			transform.localScale = Vector3.one;
 		}
 	}	
 	

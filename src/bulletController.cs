@@ -24,7 +24,7 @@ public class bulletController : MonoBehaviour
 
 	public void hitTarget(Transform trans, bool targetMove=true){
 		GameObject obj = Instantiate (hitTargetPref, this.transform.position, Quaternion.identity) as GameObject;
-		obj.transform.SetParent (this.transform.parent.transform);
+		obj.transform.SetParent (this.transform.parent);
 		obj.transform.localScale = Vector3.one;
 		// Set after reparenting so the hit effect lands at the bullet's local spot in the same
 		// parent.
