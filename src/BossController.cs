@@ -256,7 +256,7 @@ public class BossController : MonoBehaviour {
 			// SetUpdate(true) lets the exit run independently of Time.timeScale.
 			this.transform.DOLocalMoveX(1080f,2f,false).SetEase(Ease.Linear).OnComplete(delegate() {
 
-				GameController.gameManager.destoryAllRoadBlock();
+				GameController.gameManager.destroyAllRoadBlock();
 				GameController.gameManager.delayNext();
 
 				Destroy(this.gameObject);

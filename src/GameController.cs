@@ -80,7 +80,7 @@ public class GameController : BaseScene
     }
 
     bool initOk;
-    JsonData rechangeConf;
+    JsonData changeMechaConf;
     JsonData gameConfig;
     void Start()
     {
@@ -524,7 +524,7 @@ public class GameController : BaseScene
         {
             if (textConf != null)
             {
-                rechangeConf = JsonMapper.ToObject(textConf);
+                changeMechaConf = JsonMapper.ToObject(textConf);
                 index++;
             }
             if (index == 2)
@@ -542,7 +542,7 @@ public class GameController : BaseScene
     void initGameConfigByAsset(System.Action next)
     {
         gameConfig = JsonMapper.ToObject(gameConfigText.text.Trim());
-        rechangeConf = JsonMapper.ToObject(rechangMechaText.text.Trim());
+        changeMechaConf = JsonMapper.ToObject(rechangMechaText.text.Trim());
         next();
 
     }
@@ -802,7 +802,7 @@ public class GameController : BaseScene
         else
         {
             mechaPanel.SetActive(false);
-            int heroIndex = Convert.ToInt32(rechangeConf[index]["heroIndex"].ToString());
+            int heroIndex = Convert.ToInt32(changeMechaConf[index]["heroIndex"].ToString());
             int HeroPayStatus = Game.GetHeroPaymentById(heroIndex);
             if (HeroPayStatus < 2)
             {
@@ -976,7 +976,7 @@ public class GameController : BaseScene
     }
 
 
-    public void destoryAllRoadBlock()
+    public void destroyAllRoadBlock()
     {
         foreach (Transform transform in roadBlockHolder.transform)
         {

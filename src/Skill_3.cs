@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class Skill_3 : SkillComm {
 
-    private int flashDG;
+    private int flashUpdates;
 	int delayTime = 3;
     private float skill2Delay = 1f;
     Vector3[] startPoses = new Vector3[]{new Vector3(-549, 155, 0),new Vector3(-549, 55, 0),new Vector3(-549, -65, 0)};
@@ -30,10 +30,10 @@ public class Skill_3 : SkillComm {
 		skill2go.transform.localPosition =  new Vector2(-8, -32);
 		skill2go.transform.DOLocalMoveX(1280, 2).SetEase(Ease.Linear).OnComplete(()=>{
 			Destroy(skill2go);
-			flashDG = 0;
+			flashUpdates = 0;
 		}).OnUpdate(() => {
 			// The image shows only on every tenth tween update, giving a flicker.
-			skill2go.GetComponent<Image>().enabled = ((++flashDG) % 10 == 0);
+			skill2go.GetComponent<Image>().enabled = ((++flashUpdates) % 10 == 0);
 		});
 		// Reuses delaySkill_1, which also resets timeScale to 1.
 		StartCoroutine (delaySkill_1(skill2Delay, callback));

@@ -9,7 +9,7 @@ public class Skill_6 : SkillComm
     private float skill1Delay = 1f;
 
     private float skill2Delay = 1f;
-    private float skill1Cys = 1f;
+    private float skill1Interval = 1f;
     //1初始x
     private float skill1PosX = -100f;
     //1的间隔
@@ -29,7 +29,7 @@ public class Skill_6 : SkillComm
         for (int i = 0; i < 3; i++)
         {
             // Three effects start 1 s apart at x = -100, 200 and 500, all at y = 339.
-            StartCoroutine(createSkill(skill1Cys * i, this.skill_1, new Vector3(skill1PosX + i * skill1XDis, 339, 0)));
+            StartCoroutine(createSkill(skill1Interval * i, this.skill_1, new Vector3(skill1PosX + i * skill1XDis, 339, 0)));
         }
         // The callback comes after 1 s, while the third effect is still waiting to spawn.
         StartCoroutine(delayCallBack(skill1Delay, callback));
